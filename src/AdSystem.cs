@@ -1,0 +1,137 @@
+using UnityEngine;
+using AppodealAds.Unity.Api;
+using AppodealAds.Unity.Common;
+
+public class AdSystem : MonoBehaviour ,IInterstitialAdListener, IRewardedVideoAdListener
+{
+    public FallingDownController controller;
+
+	public static int interCounter = 0;
+	
+	static public bool adRequested;
+
+    bool isRewarded = false;
+    
+    void Start(){
+        // Keeps this object alive across scene loads, because Appodeal calls back into it.
+        DontDestroyOnLoad(gameObject);
+
+		// Persisted count, 0 on first run.
+		AdSystem.interCounter = PlayerPrefs.GetInt("AdsInterCounter",0);
+
+        string appKey = "YOUR_APPODEAL_APP_KEY";
+
+        Appodeal.setInterstitialCallbacks(this);
+        Appodeal.setRewardedVideoCallbacks(this);
+
+        Appodeal.setLogging(true);
+
+        // 129 is 1 + 128, the two ad types shown by requestAddIn and requestAdd.
+        Appodeal.initialize(appKey, 129);
+    }
+
+    //pause
+    void OnApplicationPause(bool pauseStatus)
+    {
+        Console.Log("on app pause pause stat: " + pauseStatus);
+        if (!pauseStatus && isRewarded)
+        {
+            Console.Log("pause is false and reward true: " + isRewarded);
+        }
+   }
+
+    //inter
+    public void onInterstitialLoaded()
+    {
+        Console.Log("Interstitial loaded");
+        // A successful load shows the network is reachable.
+        TestInternet.internetAccess = true;
+    }
+    public void onInterstitialFailedToLoad()
+    {
+        Console.Log("Interstitial failed");
+    }
+    public void onInterstitialShown()
+    {
+        Console.Log("Interstitial opened");
+    }
+    public void onInterstitialClosed()
+    {
+        Console.Log("Interstitial closed, well really closed..");
+        controller.noAnotherChanceOnRestart();
+    }
+    public void onInterstitialClicked()
+    {
+        Console.Log("Interstitial clicked");
+    }
+    
+    //video
+    public void onRewardedVideoLoaded()
+    {
+        TestInternet.internetAccess = true;
+    }
+    public void onRewardedVideoFailedToLoad()
+    {
+        Console.Log("Video failed");
+    }
+    public void onRewardedVideoShown()
+    {
+        Console.Log("On rewarded video shown");
+    }
+    public void onRewardedVideoFinished(int amount, string name)
+    {
+        Console.Log("onRewardedVideoFinished");
+        isRewarded = false;
+    }
+    public void onRewardedVideoClosed()
+    {
+        Console.Log("Video closed");
+        // isRewarded is true from a successful video show until onRewardedVideoFinished clears it.
+        // True here means the video was closed early, so no extra try is given. A finished video
+        // restarts the game.
+        if (isRewarded)
+        {
+            isRewarded = false;
+            controller.noAnotherChanceOnRestart();
+        }
+        else
+        {
+            isRewarded = false;
+            controller.onGameRestartAfterAd();
+        }
+    }
+
+    //interface
+    public bool isInterAvailable() {
+        bool toReturn = Appodeal.isLoaded(1);
+        return toReturn;
+    }
+
+    public bool isRewardedAvailable(){
+        bool toReturn = Appodeal.isLoaded(128);
+        return toReturn;
+    }
+    public void requestAddIn()
+    {
+        bool isInterShowing = Appodeal.show(1);
+        Console.Log("result of inter show is: " + isInterShowing);
+        if (!isInterShowing)
+        {
+            // When the interstitial cannot be shown, play goes on as after a closed one.
+            controller.noAnotherChanceOnRestart();
+        }
+    }
+	public void requestAdd()
+    {
+        bool isInterShowing = Appodeal.show(128);
+        Console.Log("result of video show is: " + isInterShowing);
+        if (!isInterShowing)
+        {
+			// If the video cannot be shown, the player still gets the extra try.
+			controller.onGameRestartAfterAd();
+        }else
+        {
+            isRewarded = true;
+        }    
+    }
+}

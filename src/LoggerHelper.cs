@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class LoggerHelper : MonoBehaviour {
+
+    public ConsoleUI console;
+
+    void OnEnable()
+    {
+        // Never removed, because OnDisable is empty. Each enable adds another handler.
+        Application.logMessageReceived += HandleLog;
+    }
+    void OnDisable()
+    {
+    }
+
+    void HandleLog(string logString, string stackTrace, LogType type)
+    {
+        // Prefixes the game time in seconds, e.g. "--12.5: message".
+        string n = "--" + Time.time + ": " + logString;
+        console.AddNewOutputLine(n);
+    }
+
+}
