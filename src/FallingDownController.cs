@@ -1,9 +1,7 @@
 using System.Collections;
 using UnityEngine;
-using Stores;
 using UnityEngine.UI;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine.SceneManagement;
 
 /// <summary>
@@ -396,6 +394,7 @@ public class FallingDownController : MonoBehaviour
             mainMenuCounter += Time.deltaTime;
             if (mainMenuCounter >= rocketEscapeTime)
             {
+                mainMenu.SetActive(false);
                 hudMenu.SetActive(true);
                 playerF.isActive = true;
                 controlerB.reset();
@@ -413,6 +412,7 @@ public class FallingDownController : MonoBehaviour
                 // isRocketMoving is cleared 3 s later. resetImmortal also ends the 3 s of
                 // immortality at the start of a run.
                 mainMenuCounter = -400;
+                playerF.setImmortal(true);
                 Invoke("resetImmortal", 3);
             }
 

@@ -3,7 +3,6 @@ using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using System;
 using UnityEngine.SocialPlatforms;
-using UnityEngine.SocialPlatforms.GameCenter;
 
 /// <summary>
 /// Persistent wrapper around Google Play Games sign-in, leaderboard and achievements. instance is

@@ -6,7 +6,7 @@ public class TestInternet : MonoBehaviour {
     /// Set this value to true to enable the use of 3G/EDGE/GPRS data connection.
     /// This is false by default to prevent high data charges to the user.
     const bool allowCarrierDataNetwork = false;
-    const string pingAddress = "8.8.8.8"; // Google Public DNS server
+    public string pingAddress = "8.8.8.8"; // Google Public DNS server
     const float waitingTime = 2.0f;
     private float counter = 0;
     /// <summary>
