@@ -356,6 +356,7 @@ public static class Scenes
         carousel.nextPanel = Panel("PanelNext", charMenu.transform, 110).gameObject;
         carousel.moveSpeed = 600;
         carousel.minSwipeOffset = 20;
+        carousel.stackMoveList = new System.Collections.Generic.List<int>();
         carousel.nameText = Label("CharName", charMenu.transform);
         carousel.selectImage = Img("SelectButton", charMenu.transform);
         carousel.selectSprite = S("select");
