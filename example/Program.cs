@@ -70,8 +70,20 @@ public static class Host
         {
             MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
             if (m == null) continue;
-            object[] args = arg == null ? new object[0] : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
-            m.Invoke(c, args);
+            try
+            {
+                m.Invoke(c, arg == null ? new object[0] : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) });
+            }
+            catch (FormatException)
+            {
+                output.WriteLine(method + " takes a " + m.GetParameters()[0].ParameterType.Name);
+            }
+            catch (TargetInvocationException e)
+            {
+                // As the engine does with a button's handler: the exception is logged and play goes on.
+                Engine.errors.Add(e.InnerException);
+                output.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+            }
             return;
         }
         output.WriteLine("no " + method + " on " + objectName);

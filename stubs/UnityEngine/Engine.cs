@@ -198,8 +198,6 @@ namespace UnityEngine
         /// <summary>Runs a service's callback on a later frame (1 = the next).</summary>
         internal static void Later(Action action, int frames = 1) { later.Add((action, frame + frames)); }
 
-        internal static void CancelLater(Func<Action, bool> which) { later.RemoveAll(l => which(l.action)); }
-
         internal static void DestroyLater(GameObject go, float t) { destroys.Add((go, Time.time + t)); }
 
         static void DestroyNow(GameObject go)

@@ -122,17 +122,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool on = true;
-        public bool enabled
-        {
-            get { return on; }
-            set
-            {
-                bool wasOn = on;
-                on = value;
-                if (value && !wasOn && this is MonoBehaviour mb && mb.awoken && go.activeInHierarchy) Engine.Send(mb, "OnEnable");
-            }
-        }
+        public bool enabled { get; set; } = true;
     }
 
     public class MonoBehaviour : Behaviour

@@ -38,7 +38,7 @@ namespace UnityEngine
     }
 
     public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer }
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Log, Exception }
 
     public static class Application
     {
@@ -155,7 +155,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public class AsyncOperation { }
 

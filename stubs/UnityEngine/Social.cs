@@ -24,9 +24,9 @@ namespace UnityEngine.SocialPlatforms
         string formattedValue { get; }
     }
 
-    public enum LeaderboardStart { TopScores, PlayerCentered }
-    public enum LeaderboardCollection { Public, Social }
-    public enum LeaderboardTimeSpan { Daily, Weekly, AllTime }
+    public enum LeaderboardStart { PlayerCentered }
+    public enum LeaderboardCollection { Public }
+    public enum LeaderboardTimeSpan { AllTime }
 
     internal class LocalPlatform : ISocialPlatform, ILocalUser
     {
