@@ -33,7 +33,12 @@ public class Purchaser : MonoBehaviour, IStoreListener
 
     void Awake()
     {
-        instance = this;
+        // The first copy persists (DontDestroyOnLoad) and is the store's listener, so it stays the
+        // instance that each scene's controller hands its result menu to.
+        if (instance == null)
+        {
+            instance = this;
+        }
     }
 
     public void initialize()

@@ -24,6 +24,7 @@ public sealed class Run : IDisposable
         // The game keeps these between scene loads; a new launch starts them afresh.
         typeof(Purchaser).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         typeof(Purchaser).GetField("m_StoreExtensionProvider", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Purchaser.instance = null;
         GooglePlay.isLogged = false;
         TestInternet.internetAccess = true;
         AdSystem.interCounter = 0;

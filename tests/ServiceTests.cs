@@ -63,6 +63,10 @@ public class ServiceTests
             Assert.False(PlayerPrefsFile.instance.getAds());
             Assert.Contains("\"adsStatus\":false", File.ReadAllText(Path.Combine(run.dir, "iwfprefs.pref")));
 
+            run.Do("click Controller onExit", "wait 0.1", "click Controller showMenuChar", "click Controller showCoinsMenu");
+            run.Do("click Controller buy_2500", "wait 0.05");
+            Assert.Contains("ResultMenu=purchase_failure", run.Do("screen"));
+
             run.Do("click Purchaser RestorePurchases");
             Assert.Contains("RestorePurchases FAIL. Not supported on this platform. Current = Android", run.output.ToString());
         }
