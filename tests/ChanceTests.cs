@@ -26,7 +26,7 @@ public class ChanceTests
             Assert.False(run.Shown("Player"));
             run.Do("wait 3.1");
             Assert.Contains("onRewardedVideoFinished", run.output.ToString());
-            while (!c.playerF.isActive) Engine.Step();
+            for (int i = 0; i < 60 && !c.playerF.isActive; i++) Engine.Step();
             Assert.True(run.Shown("Player"));
             Assert.True(c.player.position.y > 5.5f);
             Assert.Equal(0.5f, c.playerF.sr.color.a);

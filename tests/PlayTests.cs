@@ -116,6 +116,9 @@ public class PlayTests
             run.ToPlay();
             run.Do("wait 3");
             Coin coin = run.All<Coin>().First();
+            float x = coin.transform.position.x;
+            run.Do("wait 0.1");
+            Assert.True(Mathf.Abs(coin.transform.position.x) < Mathf.Abs(x));
             coin.transform.position = run.Get<FallingDownController>().player.position;
             run.Do("wait 0.02");
             Assert.Equal("1", run.Text("HudCoins"));

@@ -25,7 +25,8 @@ public class SaveDataTests
             run.ToMenu();
             PlayerPrefsFile prefs = PlayerPrefsFile.instance;
             Assert.Equal(35, prefs.getCoins());
-            Assert.False(prefs.isCharLocked(1));
+            Assert.False(run.Get<Characters>().characters[1].isLocked);
+            Assert.True(run.Get<Characters>().characters[2].isLocked);
             Assert.Equal(1, prefs.getSelectedChar());
             Assert.Equal(120, prefs.getBestDistance());
             Assert.Equal(1, prefs.getBestRank());
