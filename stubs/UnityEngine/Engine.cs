@@ -248,12 +248,6 @@ namespace UnityEngine
                 {
                     object v = f.GetValue(copy);
                     if (v != null && map.TryGetValue(v, out object mapped)) f.SetValue(copy, mapped);
-                    else if (v is Object[] arr)
-                    {
-                        Array a = (Array)arr.Clone();
-                        for (int i = 0; i < a.Length; i++) if (arr[i] != null && map.TryGetValue(arr[i], out object m)) a.SetValue(m, i);
-                        f.SetValue(copy, a);
-                    }
                 }
             }
         }

@@ -31,7 +31,7 @@ namespace UnityEngine
         readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         public Material(string name) { this.name = name; }
         public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
-        public Vector2 GetTextureOffset(string propertyName)
+        internal Vector2 GetTextureOffset(string propertyName)
         {
             return offsets.TryGetValue(propertyName, out Vector2 v) ? v : new Vector2(0, 0);
         }
@@ -45,11 +45,11 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
-        public string lastTrigger;
+        internal string lastTrigger;
         Dictionary<string, bool> bools;
         public void SetTrigger(string name) { lastTrigger = name; }
         public void SetBool(string name, bool value) { (bools = bools ?? new Dictionary<string, bool>())[name] = value; }
-        public bool GetBool(string name) { return bools != null && bools.TryGetValue(name, out bool v) && v; }
+        internal bool GetBool(string name) { return bools != null && bools.TryGetValue(name, out bool v) && v; }
     }
 
     public class AudioSource : Behaviour
