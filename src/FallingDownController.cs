@@ -941,6 +941,7 @@ public class FallingDownController : MonoBehaviour
         coinsCountMM.text = PlayerPrefsFile.instance.getCoins().ToString();
         coinsCharacterSelect.text = coinsCountMM.text;
         coinsCoinsM.text = coinsCountMM.text;
+        playerF.coinsAmount.text = coinsCountMM.text;
     }
 
         //COINS MENU

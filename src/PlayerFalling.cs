@@ -204,7 +204,7 @@ public class PlayerFalling : InputControl
             {
                 lastTimeCoin = Time.time;
 
-                coinsCount++;
+                coinsCount = PlayerPrefsFile.instance.getCoins() + 1;
                 PlayerPrefsFile.instance.setCoins(coinsCount);
                 coinsAmount.text = coinsCount.ToString();
 

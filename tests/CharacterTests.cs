@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +40,14 @@ public class CharacterTests
             Assert.Equal("jetpack_anim", player.playerAnim.runtimeAnimatorController.name);
             run.Do("click Controller Play", "wait 4.1", "touch 540 960", "wait 0.2");
             Assert.True(run.Playing(AudioController.SoundType.ST_PLAYER_MECH));
+            // Play counts on from the coins left after the unlock.
+            Assert.Equal("10", run.Text("HudCoins"));
+            run.Get<MisslesCreator>().isActive = false;
+            run.Do("release", "wait 3");
+            run.All<Coin>().First().transform.position = player.transform.position;
+            run.Do("wait 0.02");
+            Assert.Equal("11", run.Text("HudCoins"));
+            Assert.Equal(11, PlayerPrefsFile.instance.getCoins());
         }
     }
 
