@@ -169,8 +169,9 @@ public class PlayerPrefsFile : MonoBehaviour
             {
                 Console.Log("loadPrefs: Prefs loaded correctly.");
                 StreamReader reader = new StreamReader(stream);
-                PlayerData loaded = JsonUtility.FromJson<PlayerData>(reader.ReadToEnd());
+                string text = reader.ReadToEnd();
                 reader.Close();
+                PlayerData loaded = JsonUtility.FromJson<PlayerData>(text);
                 playerData = loaded != null ? loaded : new PlayerData();
             }
             else

@@ -63,6 +63,14 @@ public class SaveDataTests
             Assert.Equal(0, PlayerPrefsFile.instance.getCoins());
             Assert.Equal(-1, PlayerPrefsFile.instance.getBestRank());
             Assert.True(PlayerPrefsFile.instance.getAds());
+            PlayerPrefsFile.instance.setBestDistance(12);
+            UnityEngine.Application.Quit();
+            Assert.Contains("Serialization of prefs succeeded.", run.output.ToString());
+        }
+        using (Run run = new Run(dir))
+        {
+            run.ToMenu();
+            Assert.Equal(12, PlayerPrefsFile.instance.getBestDistance());
         }
     }
 }
