@@ -74,7 +74,7 @@ public static class Host
             {
                 m.Invoke(c, arg == null ? new object[0] : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) });
             }
-            catch (FormatException)
+            catch (Exception e) when (e is FormatException || e is InvalidCastException)
             {
                 output.WriteLine(method + " takes a " + m.GetParameters()[0].ParameterType.Name);
             }
@@ -82,14 +82,14 @@ public static class Host
             {
                 // As the engine does with a button's handler: the exception is logged and play goes on.
                 Engine.errors.Add(e.InnerException);
-                output.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+                Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
             }
             return;
         }
         output.WriteLine("no " + method + " on " + objectName);
     }
 
-    /// <summary>What a person would see: the scene, menus, texts, images, the player, obstacles and coins.</summary>
+    /// <summary>What a person would see and hear: the scene, menus, texts, images, the player, the sounds playing, obstacles and coins.</summary>
     public static string Screen()
     {
         StringWriter s = new StringWriter();
@@ -102,6 +102,9 @@ public static class Host
             .Select(g => g.GetComponent<SpriteRenderer>()).Where(r => r != null && r.enabled && r.sprite != null).Select(r => r.name + "=" + r.sprite.name)));
         PlayerFalling player = Engine.Objects.Select(g => g.GetComponent<PlayerFalling>()).FirstOrDefault(p => p != null);
         if (player != null) s.WriteLine("player: " + (player.gameObject.activeSelf ? player.transform.position.ToString() : "gone"));
+        AudioController audio = Engine.Objects.Select(g => g.GetComponent<AudioController>()).FirstOrDefault(a => a != null);
+        if (audio != null) s.WriteLine("sounds: " + string.Join(" ", (audio.ambient.isPlaying ? new[] { "music" } : new string[0])
+            .Concat(audio.sounds.Where(x => x.audio.Any(a => a.isPlaying)).Select(x => x.name))));
         s.WriteLine("obstacles: " + string.Join(" ", shown.Where(g => g.GetComponent<Meteorite>() != null).Select(g => g.name + g.transform.position)));
         s.WriteLine("coins: " + string.Join(" ", shown.Where(g => g.GetComponent<Coin>() != null).Select(g => g.transform.position.ToString())));
         return s.ToString();

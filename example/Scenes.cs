@@ -50,7 +50,6 @@ public static class Scenes
     static void BuildStart()
     {
         Obj("StartingScreen").AddComponent<StartingScreen>().waitTime = 1;
-        Obj("MenuLoader").AddComponent<MenuLoader>();
     }
 
     static void BuildLoading()
@@ -307,6 +306,7 @@ public static class Scenes
 
         // The menus. Buttons call the controller ("click Controller METHOD") or their own menu.
         GameObject main = Obj("MainMenu");
+        Obj("MenuLoader", main.transform).AddComponent<MenuLoader>();
         Img("Logo", main.transform, "logo");
         Transform up = Img("MenuTop", main.transform, "menu_top").transform;
         Transform down = Img("MenuButtons", main.transform, "menu_buttons").transform;
@@ -367,7 +367,6 @@ public static class Scenes
         carousel.requireToUnlock = Label("Requirement", charMenu.transform);
         carousel.scoreRank = pin;
         carousel.unlockAnim = carousel.selectImage.gameObject.AddComponent<Animator>();
-        Text charCoins = Label("CharCoins", charMenu.transform);
 
         GameObject restart = Obj("RestartMenu", null, 0, 0, false);
         Label("RestartText", restart.transform, "WATCH A VIDEO FOR ANOTHER CHANCE?");
@@ -403,7 +402,7 @@ public static class Scenes
         c.coinsCreator = coins;
         c.rankController = pin;
         c.lightScreen = flash;
-        c.coinsCharacterSelect = charCoins;
+        c.coinsCharacterSelect = carousel.coinsAmount;
         c.coinsBuyProducts = shopBalance;
         c.resultMenu = result;
         c.playerF = player;

@@ -35,13 +35,13 @@ public class PlayTests
             FallingDownController c = run.Get<FallingDownController>();
             Transform player = c.player;
             float y = player.position.y;
-            run.Do("touch 540 960", "wait 0.5");
+            run.Do("touch 540 960", "move 540 900", "wait 0.5");
             Assert.True(player.position.y > y);
             Assert.True(c.playerF.playerAnim.GetBool("isFlying"));
             Assert.True(run.Playing(AudioController.SoundType.ST_PLAYER_WINGS));
             float distance = c.currentDistance;
             y = player.position.y;
-            run.Do("release", "wait 0.5");
+            run.Do("release", "move 540 900", "wait 0.5");
             Assert.True(player.position.y < y);
             Assert.False(run.Playing(AudioController.SoundType.ST_PLAYER_WINGS));
             Assert.True(run.Playing(AudioController.SoundType.ST_PLAYER_FALLING));

@@ -18,7 +18,9 @@ public class ServiceTests
             run.Do("click Controller Play", "wait 4.1");
             Assert.True(run.Playing(AudioController.SoundType.ST_PLAYER_FALLING));
             run.Do("key Escape", "wait 0.05", "click Controller changeMusic", "click Controller changeSounds");
-            Assert.Contains("MusicIcon=music_off SoundsIcon=sounds_off", run.Do("screen"));
+            string screen = run.Do("screen");
+            Assert.Contains("MusicIcon=music_off SoundsIcon=sounds_off", screen);
+            Assert.Contains("sounds: \n", screen);
             Assert.False(audio.ambient.isPlaying);
             Assert.True(audio.isSoundMuted);
             Assert.False(run.Playing(AudioController.SoundType.ST_PLAYER_FALLING));
@@ -34,7 +36,7 @@ public class ServiceTests
             Assert.Contains("SettingsMusicIcon=music_off SettingsSoundsIcon=sounds_off", run.Do("screen"));
             Assert.False(AudioController.instance.ambient.isPlaying);
             run.Do("click Controller changeMusic");
-            Assert.True(AudioController.instance.ambient.isPlaying);
+            Assert.Contains("sounds: music\n", run.Do("screen"));
             Assert.Equal(0, PlayerPrefs.GetInt("AmbientMuted", 1));
         }
     }
@@ -67,6 +69,7 @@ public class ServiceTests
             run.Do("click Controller buy_2500", "wait 0.05");
             Assert.Contains("ResultMenu=purchase_failure", run.Do("screen"));
 
+            Assert.Equal("ProcessPurchase takes a PurchaseEventArgs\n", run.Do("click Purchaser ProcessPurchase x"));
             run.Do("click Purchaser RestorePurchases");
             Assert.Contains("RestorePurchases FAIL. Not supported on this platform. Current = Android", run.output.ToString());
         }
@@ -118,6 +121,10 @@ public class ServiceTests
             Console.Log("hello from the game");
             Assert.Matches(@"--\d+(\.\d+)?: hello from the game$", run.Text("LogConsole"));
             Assert.Contains("Login Sucess", run.Text("LogConsole"));
+            // A button that throws: logged, and play goes on.
+            run.Do("click PlayerPrefsFile isCharLocked 99");
+            Assert.EndsWith("IndexOutOfRangeException: Index was outside the bounds of the array.", run.Text("LogConsole"));
+            Engine.errors.Clear();
         }
     }
 }

@@ -91,7 +91,11 @@ public class StartTests
         }
         using (Run run = new Run())
         {
-            run.Do("wait 0.1", "click MenuLoader Exit");
+            run.ToMenu();
+            run.Do("click MenuLoader loadCube", "wait 0.1");
+            Assert.Contains("menus: MainMenu\n", run.Do("screen"));
+            Assert.Equal("0", run.Text("MenuCoins"));
+            run.Do("click MenuLoader Exit");
             Assert.True(Engine.hasQuit);
         }
     }

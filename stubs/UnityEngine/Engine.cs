@@ -50,7 +50,10 @@ namespace UnityEngine
         public static void Touch(TouchPhase phase, float x, float y)
         {
             if (phase == TouchPhase.Began) Input.list.Clear();
-            if (Input.list.Count == 0 && phase != TouchPhase.Began) return;
+            // No finger down, or lifted this frame: only a new touch counts. A move in the frame the
+            // finger went down is still that touch's beginning.
+            if (phase != TouchPhase.Began && (Input.list.Count == 0 || Input.list[0].phase == TouchPhase.Ended)) return;
+            if (phase == TouchPhase.Moved && Input.list[0].phase == TouchPhase.Began) phase = TouchPhase.Began;
             Input.list.Clear();
             Input.list.Add(new Touch { fingerId = 0, position = new Vector2(x, y), phase = phase });
         }
