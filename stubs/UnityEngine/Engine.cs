@@ -261,7 +261,7 @@ namespace UnityEngine
             foreach (Rigidbody2D b in components.OfType<Rigidbody2D>().Where(b => b.gameObject.activeInHierarchy).ToList())
             {
                 if (b.isKinematic) continue;
-                b.velocity += new Vector2(0, -9.81f * b.gravityScale * dt);
+                b.velocity += new Vector2(0, -9.81f * dt);
                 b.transform.position += (Vector3)(b.velocity * dt);
             }
             List<BoxCollider2D> boxes = components.OfType<BoxCollider2D>().Where(b => b.enabled && b.gameObject.activeInHierarchy).ToList();

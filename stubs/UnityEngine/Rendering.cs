@@ -70,8 +70,7 @@ namespace UnityEngine
     {
         public bool isKinematic;
         public float mass = 1f;
-        public float gravityScale = 1f;
-        public Vector2 velocity;
+        internal Vector2 velocity;
         public void MovePosition(Vector2 position) { transform.position = position; }
         public void AddForce(Vector2 force, ForceMode2D mode) { velocity += force / mass * (1f / 60f * Time.timeScale); }
     }

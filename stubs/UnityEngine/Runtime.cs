@@ -157,16 +157,10 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single }
 
-    public class AsyncOperation { }
-
     public static class SceneManager
     {
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { Engine.LoadScene(sceneName); }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            Engine.LoadScene(sceneName);
-            return new AsyncOperation();
-        }
+        public static void LoadSceneAsync(string sceneName) { Engine.LoadScene(sceneName); }
     }
 }
