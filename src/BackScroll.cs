@@ -213,9 +213,10 @@ public class BackScroll : MonoBehaviour {
             }
             else
             {
-                // After endScrolling no tile is reused. Once the next tile leaves the top, the
-                // layer stops and resets to its first two sprites at its start position.
-                if (isNextOut())
+                // After endScrolling no tile is reused. Once the next tile leaves the screen (the
+                // top, or the bottom when scrolling down), the layer stops and resets to its first
+                // two sprites at its start position.
+                if (globalMoveMul == 1f ? isNextOut() : isNextBelow())
                 {
                     isMoving = false;
                     endScroll = false;
@@ -237,7 +238,7 @@ public class BackScroll : MonoBehaviour {
                     {
                         currentOnScreen.transform.position = overridePos;
                     }
-                    nextOnScreen.transform.position = new Vector2(0, currentOnScreen.transform.position.y - moveOffset);
+                    nextOnScreen.transform.position = new Vector2(currentOnScreen.transform.position.x, currentOnScreen.transform.position.y + (globalMoveMul == 1f ? -moveOffset : moveOffset));
                 }
             }
         }

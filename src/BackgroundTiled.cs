@@ -86,9 +86,11 @@ public class BackgroundTiled : MonoBehaviour
 				starMat.SetTextureOffset ("_MainTex", new Vector2 (0, time));
 			} else {
 				movementType = 2;
-				// Only reached through the waitForEscape path, which sets bcontroller;
-				// preEscapeFromCenter alone leaves it unset.
-				bcontroller.escaped ();
+				// Only the waitForEscape path sets bcontroller; preEscapeFromCenter alone leaves it
+				// unset, and then there is no controller to tell.
+				if (bcontroller != null) {
+					bcontroller.escaped ();
+				}
 			}
 		}
 	}

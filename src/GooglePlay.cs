@@ -88,10 +88,12 @@ public class GooglePlay : MonoBehaviour
     {
         ((PlayGamesPlatform)Social.Active).LoadScores(leaderboard, LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, (GooglePlayGames.BasicApi.LeaderboardScoreData data) =>
         {
-            // Parses the display string. A formatted value that is not a plain integer would throw
-            // here.
-            int cscore = int.Parse(data.PlayerScore.formattedValue);
-            PlayerPrefsFile.instance.trySetBestDist(cscore, scorepin);
+            // A player with no score on the board yet has no PlayerScore.
+            if (data.PlayerScore != null)
+            {
+                int cscore = (int)data.PlayerScore.value;
+                PlayerPrefsFile.instance.trySetBestDist(cscore, scorepin);
+            }
 
         });
     }

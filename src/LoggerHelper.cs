@@ -6,11 +6,11 @@ public class LoggerHelper : MonoBehaviour {
 
     void OnEnable()
     {
-        // Never removed, because OnDisable is empty. Each enable adds another handler.
         Application.logMessageReceived += HandleLog;
     }
     void OnDisable()
     {
+        Application.logMessageReceived -= HandleLog;
     }
 
     void HandleLog(string logString, string stackTrace, LogType type)

@@ -47,7 +47,7 @@ public class PlayerFalling : InputControl
     public void setCharSettings(RuntimeAnimatorController c, Sprite s, Character.FlySound flySound_)
     {
         playerAnim.runtimeAnimatorController = c;
-        sr.sprite = null;
+        sr.sprite = s;
         flySound = flySound_;
     }
 

@@ -38,6 +38,7 @@ public class CharacterTests
             Assert.Equal(1, PlayerPrefsFile.instance.getSelectedChar());
             PlayerFalling player = run.Get<PlayerFalling>();
             Assert.Equal("jetpack_anim", player.playerAnim.runtimeAnimatorController.name);
+            Assert.Equal("jetpack", player.sr.sprite.name);
             run.Do("click Controller Play", "wait 4.1", "touch 540 960", "wait 0.2");
             Assert.True(run.Playing(AudioController.SoundType.ST_PLAYER_MECH));
             // Play counts on from the coins left after the unlock.

@@ -76,6 +76,11 @@ public class PlayTests
             Assert.NotEqual(0f, stars.GetTextureOffset("_MainTex").y);
             string[] sky = { run.Obj("SkyTile1").GetComponent<SpriteRenderer>().sprite.name, run.Obj("SkyTile2").GetComponent<SpriteRenderer>().sprite.name };
             Assert.NotEqual(new[] { "sky_0", "sky_1" }, sky);
+            // Sent away on its own, the starfield scrolls to its UV target, slides off and returns.
+            run.Do("click Starfield preEscapeFromCenter", "wait 3");
+            Assert.Empty(Engine.errors);
+            Assert.Equal(0f, run.Obj("Starfield").transform.position.y);
+            Assert.Equal(0f, stars.GetTextureOffset("_MainTex").y);
         }
     }
 

@@ -24,6 +24,23 @@ public class RuleTests
     }
 
     [Fact]
+    public void ALayerScrollingDownEndsWhenItsNextTileLeavesTheBottomAndResetsAsItStarted()
+    {
+        using (Run run = new Run())
+        {
+            run.ToMenu();
+            BackScroll clouds = run.Obj("CloudLayer").GetComponent<BackScroll>();
+            Vector3 start = clouds.currentOnScreen.transform.position;
+            clouds.globalMoveMul = -1;
+            clouds.endScrolling();
+            run.Do("wait 21");
+            Assert.False(clouds.isMoving);
+            Assert.Equal(start.y, clouds.currentOnScreen.transform.position.y);
+            Assert.Equal(start.y + 20, clouds.nextOnScreen.transform.position.y);
+        }
+    }
+
+    [Fact]
     public void RankIsTheHighestRangePassedAndOnlyARiseIsSaved()
     {
         using (Run run = new Run())

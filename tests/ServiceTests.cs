@@ -80,19 +80,24 @@ public class ServiceTests
     {
         using (Run run = new Run())
         {
-            run.ToPlay();
+            run.ToMenu();
             Assert.True(GooglePlay.isLogged);
+            // Signed in with no score on the board yet: the reloaded game keeps its own best.
+            run.Do("click MenuLoader loadCube", "wait 0.1");
+            Assert.Equal(0, PlayerPrefsFile.instance.getBestDistance());
+            run.Do("click Controller Play", "wait 4.1");
+            run.Get<MisslesCreator>().isActive = false;
             run.Get<FallingDownController>().currentDistance = 40;
             run.Do("wait 5", "click Controller noAnotherChance", "wait 0.7");
             int distance = (int)run.Get<FallingDownController>().currentDistance;
             run.Do("click Controller showHighScore");
             Assert.Contains("Leaderboard leaderboard_best_distance: " + distance, run.output.ToString());
 
-            Social.ReportScore(600, "leaderboard_best_distance", ok => { });
+            Social.ReportScore(1234, "leaderboard_best_distance", ok => { });
             run.Do("click Controller onExit", "wait 0.1");
-            Assert.Equal(600, PlayerPrefsFile.instance.getBestDistance());
-            Assert.Equal(3, PlayerPrefsFile.instance.getBestRank());
-            Assert.Contains("BestRank: ACE", run.Do("screen"));
+            Assert.Equal(1234, PlayerPrefsFile.instance.getBestDistance());
+            Assert.Equal(4, PlayerPrefsFile.instance.getBestRank());
+            Assert.Contains("BestRank: LEGEND", run.Do("screen"));
         }
     }
 
@@ -121,6 +126,11 @@ public class ServiceTests
             Console.Log("hello from the game");
             Assert.Matches(@"--\d+(\.\d+)?: hello from the game$", run.Text("LogConsole"));
             Assert.Contains("Login Sucess", run.Text("LogConsole"));
+            // Hidden and shown again, the console still takes each line once.
+            run.Obj("LogConsole").SetActive(false);
+            run.Obj("LogConsole").SetActive(true);
+            Console.Log("once");
+            Assert.EndsWith(": hello from the game\n--" + Time.time + ": once", run.Text("LogConsole"));
             // A button that throws: logged, and play goes on.
             run.Do("click PlayerPrefsFile isCharLocked 99");
             Assert.EndsWith("IndexOutOfRangeException: Index was outside the bounds of the array.", run.Text("LogConsole"));

@@ -45,8 +45,9 @@ namespace GooglePlayGames
         public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
             LeaderboardTimeSpan timeSpan, Action<BasicApi.LeaderboardScoreData> callback)
         {
-            scores.TryGetValue(leaderboardId, out long best);
-            Engine.Later(() => callback(new BasicApi.LeaderboardScoreData { PlayerScore = new BasicApi.Score { formattedValue = best.ToString() } }));
+            // A player with no score on this board has no PlayerScore.
+            BasicApi.Score mine = scores.TryGetValue(leaderboardId, out long best) ? new BasicApi.Score { value = best } : null;
+            Engine.Later(() => callback(new BasicApi.LeaderboardScoreData { PlayerScore = mine }));
         }
 
         public void ShowLeaderboardUI(string leaderboardId)
@@ -66,6 +67,6 @@ namespace GooglePlayGames.BasicApi
 
     internal class Score : IScore
     {
-        public string formattedValue { get; internal set; }
+        public long value { get; internal set; }
     }
 }

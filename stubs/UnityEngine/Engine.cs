@@ -160,6 +160,14 @@ namespace UnityEngine
             foreach (Transform t in go.transform.children.ToList()) Wake(t.gameObject, activation);
         }
 
+        /// <summary>OnDisable for the enabled behaviours of an active object and of its active children.</summary>
+        internal static void Disable(GameObject go)
+        {
+            if (!go.activeInHierarchy) return;
+            foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList()) if (mb.awoken && mb.enabled) Send(mb, "OnDisable");
+            foreach (Transform t in go.transform.children.ToList()) Disable(t.gameObject);
+        }
+
         internal static void Send(MonoBehaviour mb, string message, params object[] args)
         {
             MethodInfo m = Find(mb.GetType(), message);
@@ -206,6 +214,7 @@ namespace UnityEngine
         static void DestroyNow(GameObject go)
         {
             if (go.destroyed) return;
+            if (go.transform.parent == null || !go.transform.parent.destroyed) Disable(go);
             go.destroyed = true;
             foreach (Component c in go.components) c.destroyed = true;
             foreach (Transform t in go.transform.children.ToList()) DestroyNow(t.gameObject);

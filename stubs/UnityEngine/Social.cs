@@ -21,7 +21,7 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IScore
     {
-        string formattedValue { get; }
+        long value { get; }
     }
 
     public enum LeaderboardStart { PlayerCentered }
