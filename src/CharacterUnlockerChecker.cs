@@ -46,14 +46,14 @@ public class CharacterUnlockerChecker : MonoBehaviour
 						chr.isLocked = false;
 						PlayerPrefsFile.instance.unlockChar (i, true);
 						showUnlock ();
-						// Stops after one distance unlock per step; a rank unlock does not stop
-						// the loop, so several can fire at once.
+						// Stops after one unlock per step, so unlocks never overlap.
 						return;
 					}
 				} else if (chr.isLocked && chr.rankCost > 0 && rankScore.getRankDist (chr.rankCost) < control.currentDistance) {
 					chr.isLocked = false;
 					PlayerPrefsFile.instance.unlockChar (i, true);
 					showUnlock ();
+					return;
 				}
 			}
 		}

@@ -758,6 +758,7 @@ public class FallingDownController : MonoBehaviour
 
     public void showMainMenuC()
     {
+        creditsMenu.SetActive(false);
         settingsMenu.SetActive(false);
         mainMenu.SetActive(true);
         updateCoins();

@@ -24,6 +24,7 @@ public class MovingElementMenu : MonoBehaviour
     {
         transform.position = new Vector2(target.position.x, target.position.y);
         isMoving = false;
+        isOnPlace = true;
     }
 
     public bool isElemOnPlace()

@@ -168,9 +168,9 @@ public class PlayerPrefsFile : MonoBehaviour
             if (stream != null)
             {
                 Console.Log("loadPrefs: Prefs loaded correctly.");
-                StreamReader reader = new StreamReader(stream);
-                string text = reader.ReadToEnd();
-                reader.Close();
+                string text;
+                using (StreamReader reader = new StreamReader(stream))
+                    text = reader.ReadToEnd();
                 PlayerData loaded = JsonUtility.FromJson<PlayerData>(text);
                 playerData = loaded != null ? loaded : new PlayerData();
             }
@@ -193,9 +193,8 @@ public class PlayerPrefsFile : MonoBehaviour
         try
         {
             Stream stream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.None);
-            StreamWriter writer = new StreamWriter(stream);
-            writer.Write(JsonUtility.ToJson(playerData));
-            writer.Close();
+            using (StreamWriter writer = new StreamWriter(stream))
+                writer.Write(JsonUtility.ToJson(playerData));
             Console.Log("Serialization of prefs succeeded.");
         }
 

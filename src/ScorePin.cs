@@ -46,7 +46,7 @@ public class ScorePin : MonoBehaviour
             {
                 pinImage.sprite = elements[i].distancePin;
                 rankText.text = elements[i].rankName;
-                currentBestRank.text = elements[i].rankName;
+                currentBestRank.text = elements[Math.Max(i, currentRank_)].rankName;
                 currentBestRankImg.enabled = true;
 
                 if (i > currentRank_)
