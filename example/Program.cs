@@ -60,6 +60,7 @@ public static class Host
 
     static void Click(string objectName, string method, string arg, TextWriter output)
     {
+        Engine.StartPending();
         GameObject go = Engine.Objects.FirstOrDefault(g => g.name == objectName && g.activeInHierarchy);
         if (go == null)
         {

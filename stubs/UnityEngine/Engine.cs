@@ -95,10 +95,7 @@ namespace UnityEngine
             Time.deltaTime = Time.timeScale / 60f;
             Time.time += Time.deltaTime;
 
-            foreach (MonoBehaviour mb in Live().ToList())
-            {
-                if (mb.awoken && !mb.started && Runs(mb)) { mb.started = true; Send(mb, "Start"); }
-            }
+            StartPending();
             Physics();
             foreach (MonoBehaviour mb in Live().ToList()) if (mb.started && Runs(mb)) Send(mb, "Update");
 
@@ -123,6 +120,15 @@ namespace UnityEngine
             Input.down.Clear();
             Input.list.RemoveAll(t => t.phase == TouchPhase.Ended);
             for (int i = 0; i < Input.list.Count; i++) { Touch t = Input.list[i]; t.phase = TouchPhase.Stationary; Input.list[i] = t; }
+        }
+
+        /// <summary>Starts what was shown since the last frame; a button is clicked only after that.</summary>
+        public static void StartPending()
+        {
+            foreach (MonoBehaviour mb in Live().ToList())
+            {
+                if (mb.awoken && !mb.started && Runs(mb)) { mb.started = true; Send(mb, "Start"); }
+            }
         }
 
         static void BuildScene()
