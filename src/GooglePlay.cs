@@ -89,11 +89,10 @@ public class GooglePlay : MonoBehaviour
         ((PlayGamesPlatform)Social.Active).LoadScores(leaderboard, LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, (GooglePlayGames.BasicApi.LeaderboardScoreData data) =>
         {
             // A player with no score on the board yet has no PlayerScore.
-            if (data.PlayerScore != null)
-            {
-                int cscore = (int)data.PlayerScore.value;
-                PlayerPrefsFile.instance.trySetBestDist(cscore, scorepin);
-            }
+            if (data.PlayerScore == null)
+                return;
+            int cscore = (int)data.PlayerScore.value;
+            PlayerPrefsFile.instance.trySetBestDist(cscore, scorepin);
 
         });
     }

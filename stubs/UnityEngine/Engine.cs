@@ -220,7 +220,6 @@ namespace UnityEngine
         static void DestroyNow(GameObject go)
         {
             if (go.destroyed) return;
-            if (go.transform.parent == null || !go.transform.parent.destroyed) Disable(go);
             go.destroyed = true;
             foreach (Component c in go.components) c.destroyed = true;
             foreach (Transform t in go.transform.children.ToList()) DestroyNow(t.gameObject);

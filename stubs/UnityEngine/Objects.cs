@@ -65,7 +65,7 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (activeSelf == value) return;
-            if (!value && !prefab) Engine.Disable(this);
+            if (!value) Engine.Disable(this);
             activeSelf = value;
             if (value && !Engine.building && !prefab) Engine.Wake(this, true);
         }
