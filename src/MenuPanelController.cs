@@ -54,11 +54,11 @@ public class MenuPanelController : MoveablePanels {
             // needs at least three characters or these Length - 2 and Length - 3 indexes go
             // negative.
             prev.setElement(
-                (Character)chars.characters[chars.characters.Length - 1],
-                (Character)chars.characters[chars.characters.Length - 2],
-                (Character)chars.characters[chars.characters.Length - 3],
-                (Character)chars.characters[0],
-                (Character)chars.characters[0],
+                chars.characters[chars.characters.Length - 1],
+                chars.characters[chars.characters.Length - 2],
+                chars.characters[chars.characters.Length - 3],
+                chars.characters[0],
+                chars.characters[0],
                 -1);
         }
         else {
@@ -67,11 +67,11 @@ public class MenuPanelController : MoveablePanels {
             int u = currentWorld - 2 >= 0 ? currentWorld - 2 : chars.characters.Length - 1;
             int l = u - 1 >= 0 ? u - 1 : chars.characters.Length - 1;
             prev.setElement(
-                (Character)chars.characters[currentWorld - 1],
-                (Character)chars.characters[u],
-                (Character)chars.characters[l],
-                (Character)chars.characters[u],
-                (Character)chars.characters[u],
+                chars.characters[currentWorld - 1],
+                chars.characters[u],
+                chars.characters[l],
+                chars.characters[u],
+                chars.characters[u],
                 -1);
         }
         //Right Panel
@@ -79,11 +79,11 @@ public class MenuPanelController : MoveablePanels {
             // With the last character in the centre, the right neighbour wraps to index 0. The
             // helpers use 1 and 2, so at least three characters are assumed.
             next.setElement(
-                (Character)chars.characters[0],
-                (Character)chars.characters[0],
-                (Character)chars.characters[0],
-                (Character)chars.characters[1],
-                (Character)chars.characters[2],
+                chars.characters[0],
+                chars.characters[0],
+                chars.characters[0],
+                chars.characters[1],
+                chars.characters[2],
                 1);
         }
         else {
@@ -91,17 +91,17 @@ public class MenuPanelController : MoveablePanels {
             int u = currentWorld + 2 < chars.characters.Length ? currentWorld + 2 : 0;
             int l = u + 1 < chars.characters.Length ? u + 1 : 0;
             next.setElement(
-                (Character)chars.characters[currentWorld + 1],
-                (Character)chars.characters[currentWorld],
-                (Character)chars.characters[currentWorld],
-                (Character)chars.characters[u],
-                (Character)chars.characters[l],
+                chars.characters[currentWorld + 1],
+                chars.characters[currentWorld],
+                chars.characters[currentWorld],
+                chars.characters[u],
+                chars.characters[l],
                 1);
         }
 
         // The stored selection is pushed to the game controller even before the player confirms
         // anything here.
-        Character c = (Character)chars.characters[currentWorld];
+        Character c = chars.characters[currentWorld];
         controller.setChar(c);
 	}
 
@@ -118,7 +118,7 @@ public class MenuPanelController : MoveablePanels {
     private void setCurrentWorldSettings() {
         coinsCount = PlayerPrefsFile.instance.getCoins();
 
-        Character c = (Character)chars.characters[currentWorld];
+        Character c = chars.characters[currentWorld];
 
         coinsRequire.text = c.coinsCost.ToString();
         // A distanceCost or rankCost of -1 means that requirement is absent. Distance wins when
@@ -160,9 +160,9 @@ public class MenuPanelController : MoveablePanels {
 
         // The button shows the unlock sprite while locked and is dimmed when coins fall short.
         // Otherwise it shows the select sprite.
-        if (((Character)chars.characters[currentWorld]).isLocked) {
+        if (chars.characters[currentWorld].isLocked) {
             selectImage.sprite = unlockSprite;
-            if (((Character)chars.characters[currentWorld]).coinsCost > coinsCount) {
+            if (chars.characters[currentWorld].coinsCost > coinsCount) {
                 selectImage.color = new Color(1f, 1f, 1f, 0.5f);
             }
             else {
@@ -183,15 +183,15 @@ public class MenuPanelController : MoveablePanels {
         coinsCount = PlayerPrefsFile.instance.getCoins();
 
         current.setElement(
-            (Character)chars.characters[currentWorld],
-            (Character)chars.characters[currentWorld],
-            (Character)chars.characters[currentWorld],
-            (Character)chars.characters[currentWorld],
-            (Character)chars.characters[currentWorld],
+            chars.characters[currentWorld],
+            chars.characters[currentWorld],
+            chars.characters[currentWorld],
+            chars.characters[currentWorld],
+            chars.characters[currentWorld],
             0);
         nameText.text = current.currentElement.charName;
 
-        Character c = (Character)chars.characters[currentWorld];
+        Character c = chars.characters[currentWorld];
 
         coinsRequire.text = c.coinsCost.ToString();
         if (c.distanceCost != -1) {
@@ -223,9 +223,9 @@ public class MenuPanelController : MoveablePanels {
             imageCoin.color = new Color(1f, 1f, 1f, 0f);
         }
 
-        if (((Character)chars.characters[currentWorld]).isLocked) {
+        if (chars.characters[currentWorld].isLocked) {
             selectImage.sprite = unlockSprite;
-            if (((Character)chars.characters[currentWorld]).coinsCost > coinsCount) {
+            if (chars.characters[currentWorld].coinsCost > coinsCount) {
                 selectImage.color = new Color(1f, 1f, 1f, 0.5f);
             }
             else {
@@ -243,7 +243,7 @@ public class MenuPanelController : MoveablePanels {
     /// For an unlocked one it selects it and returns to the menu.
     /// </summary>
     public void selectChar() {
-        Character c = (Character)chars.characters[currentWorld];
+        Character c = chars.characters[currentWorld];
         if (c.isLocked) {
             // A cost equal to the coin count is enough, and the balance can reach exactly 0.
             if (c.coinsCost <= coinsCount) {
@@ -293,11 +293,11 @@ public class MenuPanelController : MoveablePanels {
         int u = id - 1 >= 0 ? id - 1 : chars.characters.Length - 1;
         int l = u - 1 >= 0 ? u - 1 : chars.characters.Length - 1;
         prev.setElement(
-            (Character)chars.characters[id],
-            (Character)chars.characters[u],
-            (Character)chars.characters[l],
-            (Character)chars.characters[id],
-            (Character)chars.characters[id],
+            chars.characters[id],
+            chars.characters[u],
+            chars.characters[l],
+            chars.characters[id],
+            chars.characters[id],
             -1);
         //Right Panel
         id = currentWorld;
@@ -314,11 +314,11 @@ public class MenuPanelController : MoveablePanels {
         int uu = id + 1 < chars.characters.Length ? id + 1 : 0;
         int ll = uu + 1 < chars.characters.Length ? uu + 1 : 0;
         next.setElement(
-            (Character)chars.characters[id],
-            (Character)chars.characters[id],
-            (Character)chars.characters[id],
-            (Character)chars.characters[uu],
-            (Character)chars.characters[ll],
+            chars.characters[id],
+            chars.characters[id],
+            chars.characters[id],
+            chars.characters[uu],
+            chars.characters[ll],
             1);
     }
 
@@ -365,11 +365,11 @@ public class MenuPanelController : MoveablePanels {
         int u = id - 1 >= 0 ? id - 1 : chars.characters.Length - 1;
         int l = u - 1 >= 0 ? u - 1 : chars.characters.Length - 1;
         prev.setElement(
-            (Character)chars.characters[id],
-            (Character)chars.characters[u],
-            (Character)chars.characters[l],
-            (Character)chars.characters[id],
-            (Character)chars.characters[id],
+            chars.characters[id],
+            chars.characters[u],
+            chars.characters[l],
+            chars.characters[id],
+            chars.characters[id],
             -1);
         //Right Panel
         id = currentWorld;
@@ -383,11 +383,11 @@ public class MenuPanelController : MoveablePanels {
         int uu = id + 1 < chars.characters.Length ? id + 1 : 0;
         int ll = uu + 1 < chars.characters.Length ? uu + 1 : 0;
         next.setElement(
-            (Character)chars.characters[id],
-            (Character)chars.characters[id],
-            (Character)chars.characters[id],
-            (Character)chars.characters[uu],
-            (Character)chars.characters[ll],
+            chars.characters[id],
+            chars.characters[id],
+            chars.characters[id],
+            chars.characters[uu],
+            chars.characters[ll],
             1);
 
         // onNext is true only when no further moves are queued in stackMoveList.
