@@ -62,16 +62,17 @@ public class MenuPanelController : MoveablePanels {
                 -1);
         }
         else {
-            // u and l step back two and three places, but each wraps to the last index rather than
-            // counting on from the end. With Length 5 and currentWorld 1, u = 4 and l = 3.
-            int u = currentWorld - 2 >= 0 ? currentWorld - 2 : chars.characters.Length - 1;
-            int l = u - 1 >= 0 ? u - 1 : chars.characters.Length - 1;
+            // left2 and left3 step back two and three places, but each wraps to the last index
+            // rather than counting on from the end. With Length 5 and currentWorld 1, left2 = 4 and
+            // left3 = 3.
+            int left2 = currentWorld - 2 >= 0 ? currentWorld - 2 : chars.characters.Length - 1;
+            int left3 = left2 - 1 >= 0 ? left2 - 1 : chars.characters.Length - 1;
             prev.setElement(
                 chars.characters[currentWorld - 1],
-                chars.characters[u],
-                chars.characters[l],
-                chars.characters[u],
-                chars.characters[u],
+                chars.characters[left2],
+                chars.characters[left3],
+                chars.characters[left2],
+                chars.characters[left2],
                 -1);
         }
         //Right Panel
@@ -87,15 +88,16 @@ public class MenuPanelController : MoveablePanels {
                 1);
         }
         else {
-            // u and l wrap to 0 past the end. With Length 5 and currentWorld 3, u = 0 and l = 1.
-            int u = currentWorld + 2 < chars.characters.Length ? currentWorld + 2 : 0;
-            int l = u + 1 < chars.characters.Length ? u + 1 : 0;
+            // right2 and right3 wrap to 0 past the end. With Length 5 and currentWorld 3, right2 = 0
+            // and right3 = 1.
+            int right2 = currentWorld + 2 < chars.characters.Length ? currentWorld + 2 : 0;
+            int right3 = right2 + 1 < chars.characters.Length ? right2 + 1 : 0;
             next.setElement(
                 chars.characters[currentWorld + 1],
                 chars.characters[currentWorld],
                 chars.characters[currentWorld],
-                chars.characters[u],
-                chars.characters[l],
+                chars.characters[right2],
+                chars.characters[right3],
                 1);
         }
 
@@ -289,13 +291,14 @@ public class MenuPanelController : MoveablePanels {
         else if (id > chars.characters.Length - 1) {
             id = 0;
         }
-        // u and l are the two further characters to the left, each wrapping to the last index.
-        int u = id - 1 >= 0 ? id - 1 : chars.characters.Length - 1;
-        int l = u - 1 >= 0 ? u - 1 : chars.characters.Length - 1;
+        // left2 and left3 are the two further characters to the left, each wrapping to the last
+        // index.
+        int left2 = id - 1 >= 0 ? id - 1 : chars.characters.Length - 1;
+        int left3 = left2 - 1 >= 0 ? left2 - 1 : chars.characters.Length - 1;
         prev.setElement(
             chars.characters[id],
-            chars.characters[u],
-            chars.characters[l],
+            chars.characters[left2],
+            chars.characters[left3],
             chars.characters[id],
             chars.characters[id],
             -1);
@@ -309,16 +312,16 @@ public class MenuPanelController : MoveablePanels {
         else if (id > chars.characters.Length - 1) {
             id = 0;
         }
-        // uu and ll are the two characters past the right neighbour, wrapping to 0. With Length 4
-        // and currentWorld 2: id = 3, uu = 0, ll = 1.
-        int uu = id + 1 < chars.characters.Length ? id + 1 : 0;
-        int ll = uu + 1 < chars.characters.Length ? uu + 1 : 0;
+        // right2 and right3 are the two characters past the right neighbour, wrapping to 0. With
+        // Length 4 and currentWorld 2: id = 3, right2 = 0, right3 = 1.
+        int right2 = id + 1 < chars.characters.Length ? id + 1 : 0;
+        int right3 = right2 + 1 < chars.characters.Length ? right2 + 1 : 0;
         next.setElement(
             chars.characters[id],
             chars.characters[id],
             chars.characters[id],
-            chars.characters[uu],
-            chars.characters[ll],
+            chars.characters[right2],
+            chars.characters[right3],
             1);
     }
 
@@ -362,12 +365,12 @@ public class MenuPanelController : MoveablePanels {
         else if (id > chars.characters.Length - 1) {
             id = 0;
         }
-        int u = id - 1 >= 0 ? id - 1 : chars.characters.Length - 1;
-        int l = u - 1 >= 0 ? u - 1 : chars.characters.Length - 1;
+        int left2 = id - 1 >= 0 ? id - 1 : chars.characters.Length - 1;
+        int left3 = left2 - 1 >= 0 ? left2 - 1 : chars.characters.Length - 1;
         prev.setElement(
             chars.characters[id],
-            chars.characters[u],
-            chars.characters[l],
+            chars.characters[left2],
+            chars.characters[left3],
             chars.characters[id],
             chars.characters[id],
             -1);
@@ -380,14 +383,14 @@ public class MenuPanelController : MoveablePanels {
         else if (id > chars.characters.Length - 1) {
             id = 0;
         }
-        int uu = id + 1 < chars.characters.Length ? id + 1 : 0;
-        int ll = uu + 1 < chars.characters.Length ? uu + 1 : 0;
+        int right2 = id + 1 < chars.characters.Length ? id + 1 : 0;
+        int right3 = right2 + 1 < chars.characters.Length ? right2 + 1 : 0;
         next.setElement(
             chars.characters[id],
             chars.characters[id],
             chars.characters[id],
-            chars.characters[uu],
-            chars.characters[ll],
+            chars.characters[right2],
+            chars.characters[right3],
             1);
 
         // onNext is true only when no further moves are queued in stackMoveList.
