@@ -178,8 +178,8 @@ public class AudioController : MonoBehaviour {
 	void Start () {
         instance = this;
         // Only a stored 1 means muted.
-        isAmbientMuted = PlayerPrefs.GetInt("AmbientMuted",0) == 1 ? true : false;
-        isSoundMuted = PlayerPrefs.GetInt("SoundsMuted", 0) == 1 ? true : false;
+        isAmbientMuted = PlayerPrefs.GetInt("AmbientMuted",0) == 1;
+        isSoundMuted = PlayerPrefs.GetInt("SoundsMuted", 0) == 1;
         if (isAmbientMuted)
         {
             stopAmbient();

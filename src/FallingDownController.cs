@@ -328,8 +328,8 @@ public class FallingDownController : MonoBehaviour
             mainMenuCounter = -400;
         }
 
-        musicActive = (PlayerPrefs.GetInt("AmbientMuted", 0) == 1) ? false : true;
-        soundsActive = (PlayerPrefs.GetInt("SoundsMuted", 0) == 1) ? false : true;
+        musicActive = PlayerPrefs.GetInt("AmbientMuted", 0) != 1;
+        soundsActive = PlayerPrefs.GetInt("SoundsMuted", 0) != 1;
 
         // Called after reading the prefs so the icons and the ambient state match the stored
         // settings. Both calls also write the prefs back.

@@ -19,8 +19,7 @@ public class IntroMenuController : MonoBehaviour {
 
     void Awake()
     {
-        bool m = (PlayerPrefs.GetInt("AmbientMuted", 0) == 1) ? false : true;
-        if (!m)
+        if (PlayerPrefs.GetInt("AmbientMuted", 0) == 1)
         {
             ambient.SetActive(false);
         }

@@ -9,10 +9,8 @@ public class TextBlinking : MonoBehaviour {
  
 	// Update is called once per frame
 	void Update () {
-		float curAlpha = sr.color.a;
-		// The old alpha is discarded. Alpha goes from 0 to 1 and back every 2 s, and the colour is
-		// forced to white.
-		curAlpha = Mathf.PingPong (Time.time, 1.0f);
+		// Alpha goes from 0 to 1 and back every 2 s, and the colour is forced to white.
+		float curAlpha = Mathf.PingPong (Time.time, 1.0f);
 		sr.color = new Color (1, 1, 1, curAlpha);
 	}
 }
