@@ -26,8 +26,8 @@ public class AdSystem : MonoBehaviour ,IInterstitialAdListener, IRewardedVideoAd
 
         Appodeal.setLogging(true);
 
-        // 129 is 1 + 128, the two ad types shown by requestAddIn and requestAdd.
-        Appodeal.initialize(appKey, 129);
+        // The two ad types shown by requestAddIn and requestAdd.
+        Appodeal.initialize(appKey, Appodeal.INTERSTITIAL | Appodeal.REWARDED_VIDEO);
     }
 
     //pause
@@ -103,17 +103,15 @@ public class AdSystem : MonoBehaviour ,IInterstitialAdListener, IRewardedVideoAd
 
     //interface
     public bool isInterAvailable() {
-        bool toReturn = Appodeal.isLoaded(1);
-        return toReturn;
+        return Appodeal.isLoaded(Appodeal.INTERSTITIAL);
     }
 
     public bool isRewardedAvailable(){
-        bool toReturn = Appodeal.isLoaded(128);
-        return toReturn;
+        return Appodeal.isLoaded(Appodeal.REWARDED_VIDEO);
     }
     public void requestAddIn()
     {
-        bool isInterShowing = Appodeal.show(1);
+        bool isInterShowing = Appodeal.show(Appodeal.INTERSTITIAL);
         Console.Log("result of inter show is: " + isInterShowing);
         if (!isInterShowing)
         {
@@ -123,9 +121,9 @@ public class AdSystem : MonoBehaviour ,IInterstitialAdListener, IRewardedVideoAd
     }
 	public void requestAdd()
     {
-        bool isInterShowing = Appodeal.show(128);
-        Console.Log("result of video show is: " + isInterShowing);
-        if (!isInterShowing)
+        bool isVideoShowing = Appodeal.show(Appodeal.REWARDED_VIDEO);
+        Console.Log("result of video show is: " + isVideoShowing);
+        if (!isVideoShowing)
         {
 			// If the video cannot be shown, the player still gets the extra try.
 			controller.onGameRestartAfterAd();

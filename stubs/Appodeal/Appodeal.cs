@@ -26,8 +26,8 @@ namespace AppodealAds.Unity.Api
 {
     public static class Appodeal
     {
-        const int INTERSTITIAL = 1;
-        const int REWARDED_VIDEO = 128;
+        public const int INTERSTITIAL = 1;
+        public const int REWARDED_VIDEO = 128;
         const int PlayFrames = 180;
 
         static IInterstitialAdListener interstitial;
