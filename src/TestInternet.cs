@@ -17,12 +17,12 @@ public class TestInternet : MonoBehaviour {
     private Ping ping;
     private float pingStartTime;
 
-    bool courWorking = false;
+    bool checkRunning = false;
     // Use this for initialization
     void Start()
     {
         DontDestroyOnLoad(gameObject);
-        courWorking = true;
+        checkRunning = true;
         StartCoroutine(CheckConnectionToMasterServer());
     }
 
@@ -40,12 +40,12 @@ public class TestInternet : MonoBehaviour {
         // A non-positive time counts as a failure even when the ping is done.
         if (pingMasterServer.isDone && pingMasterServer.time > 0)
         {
-            courWorking = false;
+            checkRunning = false;
             InternetAvailable();
         }
         else
         {
-            courWorking = false;
+            checkRunning = false;
             InternetIsNotAvailable();
         }
     }
@@ -53,11 +53,11 @@ public class TestInternet : MonoBehaviour {
     public void Update()
     {
         counter += Time.deltaTime;
-        // courWorking allows one check at a time. The counter keeps running during a check, so the
+        // checkRunning allows one check at a time. The counter keeps running during a check, so the
         // next check can start as soon as the previous one ends.
-        if (counter >= 4.0f && !courWorking)
+        if (counter >= 4.0f && !checkRunning)
         {
-            courWorking = true;
+            checkRunning = true;
             counter = 0.0f;
             StartCoroutine(CheckConnectionToMasterServer());
         }
