@@ -88,8 +88,8 @@ public class MenuPanelController : MoveablePanels {
                 1);
         }
         else {
-            // right2 and right3 wrap to 0 past the end. With Length 5 and currentWorld 3, right2 = 0
-            // and right3 = 1.
+            // right2 and right3 wrap to 0 past the end. With Length 5 and currentWorld 3,
+            // right2 = 0 and right3 = 1.
             int right2 = currentWorld + 2 < chars.characters.Length ? currentWorld + 2 : 0;
             int right3 = right2 + 1 < chars.characters.Length ? right2 + 1 : 0;
             next.setElement(
